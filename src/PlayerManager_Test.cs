@@ -1,0 +1,46 @@
+using UnityEngine;
+using Mirror;
+
+public class PlayerManager_Test : NetworkBehaviour
+{
+    public GameObject cubePrefab;
+    public int clientNo;
+
+    // Update is called once per frame
+    public void Update()
+    {
+        if(Input.GetKeyDown(KeyCode.Space))
+        {
+            CmdSpawnCube();
+        }
+    }
+
+    [Command]
+    public void CmdSpawnCube()
+    {
+        GameObject cubeObject = (GameObject)Instantiate(cubePrefab,
+            new Vector3(0,0,0),
+            Quaternion.identity);
+        NetworkServer.Spawn(cubeObject, connectionToClient);
+
+        NetworkIdentity netID = cubeObject.GetComponent<NetworkIdentity>();
+        CmdClientAuthority(netID);
+    }
+
+    [Command]
+    public void CmdClientAuthority(NetworkIdentity moveable)
+    {
+        moveable.AssignClientAuthority(connectionToClient);
+        
+    }
+
+    [ClientRpc]
+    public void RpcSpawnCube()
+    {
+        NetworkServer.Spawn(Instantiate(cubePrefab,
+            new Vector3(0,0,0),
+            Quaternion.identity),connectionToClient);
+    }
+
+
+}

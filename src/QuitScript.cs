@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class QuitScript : MonoBehaviour
+{
+    public void Quit()
+    {
+        Application.Quit();
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Mirror;
+
+public class knightButton : NetworkBehaviour
+{
+    public GameObject arthur_01;
+    public NetworkManager networkManager;
+    public PlayerManager player;
+    static System.Guid KniAssetID;
+    public GameObject dummy;
+
+    public void addKnight()
+    {
+        if (isServer)
+        {
+            NetworkIdentity id = NetworkClient.connection.identity;
+            player = id.GetComponent<PlayerManager>();
+            player.SpawnPrefab(player.spawnManager.getPrefab("knight"),new Vector3(0f,0f,0f), Quaternion.identity);
+        }
+    }
+    
+}
