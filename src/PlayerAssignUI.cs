@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Mirror;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
