@@ -323,22 +323,6 @@ public class objectSelection2 : MonoBehaviour
     void fillArea(GameObject newArea)
     {
 
-        // The density keys only count on a frame that also paints, because this method runs only
-        // on release or re-roll.
-        if(Input.GetKeyDown("1"))
-        {
-            randEndRange = 9;
-        }else if (Input.GetKeyDown("2"))
-        {
-            randEndRange = 6;
-        }else if (Input.GetKeyDown("3"))
-        {
-            randEndRange = 3;
-        }else if (Input.GetKeyDown("4"))
-        {
-            randEndRange = 0;
-        }
-
         // The container is always tagged floor, even when re-rolling a different kind.
         newArea.transform.tag = "floor";
 
@@ -518,6 +502,20 @@ public class objectSelection2 : MonoBehaviour
     #region update functions
     void Update()
     {
+        if(Input.GetKeyDown("1"))
+        {
+            randEndRange = 9;
+        }else if (Input.GetKeyDown("2"))
+        {
+            randEndRange = 6;
+        }else if (Input.GetKeyDown("3"))
+        {
+            randEndRange = 3;
+        }else if (Input.GetKeyDown("4"))
+        {
+            randEndRange = 0;
+        }
+
         rayDetection();
         dragDrop();
 
