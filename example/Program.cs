@@ -224,10 +224,7 @@ public static class Example
                 break;
             case "key":
                 Input.SetKey(words[1], true);
-                for (int i = 0; i < (words.Length > 2 ? int.Parse(words[2]) : 1); i++)
-                {
-                    Engine.Frame(null);
-                }
+                Frames(words.Length > 2 ? int.Parse(words[2]) : 1);
                 Input.SetKey(words[1], false);
                 return;
             case "click":
@@ -237,16 +234,21 @@ public static class Example
                 events = () => GameObject.Find(words[1]).GetComponent<Dropdown>().value = int.Parse(words[2]);
                 break;
             case "frames":
-                for (int i = 1; i < int.Parse(words[1]); i++)
-                {
-                    Engine.Frame(null);
-                }
-                break;
+                Frames(int.Parse(words[1]));
+                return;
             default:
                 Console.WriteLine("unknown command: " + line);
                 return;
         }
         Engine.Frame(events);
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Engine.Frame(null);
+        }
     }
 
     static void Show(Transform t, string indent)
