@@ -454,9 +454,13 @@ namespace UnityEngine
                     Send(behaviour, "Update");
                 }
             }
-            foreach (GameObject gone in doomed.OfType<GameObject>().Where(g => !g.destroyed).ToList())
+            foreach (GameObject gone in doomed.OfType<GameObject>().ToList())
             {
-                gone.Kill();
+                // A child destroyed with its parent, or one destroyed twice, goes once.
+                if (!gone.destroyed)
+                {
+                    gone.Kill();
+                }
             }
             doomed.Clear();
             Input.EndFrame(false);
