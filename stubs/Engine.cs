@@ -308,10 +308,8 @@ namespace UnityEngine
                 float enter = 0, exit = maxDistance;
                 for (int axis = 0; axis < 3; axis++)
                 {
-                    float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-                    float d = axis == 0 ? direction.x : axis == 1 ? direction.y : direction.z;
-                    float half = (axis == 0 ? box.size.x : axis == 1 ? box.size.y : box.size.z) / 2;
-                    float near = (-half - o) / d, far = (half - o) / d;
+                    float half = box.size[axis] / 2;
+                    float near = (-half - origin[axis]) / direction[axis], far = (half - origin[axis]) / direction[axis];
                     enter = Math.Max(enter, Math.Min(near, far));
                     exit = Math.Min(exit, Math.Max(near, far));
                 }

@@ -26,6 +26,8 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public float this[int index] => index == 0 ? x : index == 1 ? y : z;
+
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
