@@ -56,7 +56,7 @@ public class PlayerAssignUI : NetworkBehaviour
             
         }
         
-        if (isServer)
+        if (isServer && playerOS != null)
         {
                 if(playerOS.selection != null)
                 {

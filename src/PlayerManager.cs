@@ -67,6 +67,11 @@ public class PlayerManager : NetworkBehaviour
     [Command]
     public void CmdClientAuthority(NetworkIdentity moveable, NetworkIdentity conn)
     {
+        //only the host hands pieces from one player to another
+        if (connectionToClient != NetworkServer.localConnection)
+        {
+            return;
+        }
         moveable.RemoveClientAuthority();
         moveable.AssignClientAuthority(conn.connectionToClient);
     }

@@ -78,11 +78,11 @@ public class cameraController : MonoBehaviour
             Vector3 mousePos = Input.mousePosition;
             if(camRot.x < mousePos.x)
             {
-                transform.Rotate(transform.up,1);
+                transform.Rotate(Vector3.up,1);
             }
             else if(camRot.x > mousePos.x)
             {
-                transform.Rotate(transform.up,-1);
+                transform.Rotate(Vector3.up,-1);
             }
         }
     }

@@ -22,8 +22,8 @@ public class objectSelection : NetworkBehaviour
     public Vector3 arrowPos;
 
     /// <summary>
-    /// Used both to snap world positions into cell indices and to lift the arrow and dragged
-    /// pieces, so it must be non-zero. A zero gridSize makes the snapped position divide by zero.
+    /// Used both to snap world positions to cells and to lift the arrow and dragged pieces, so it
+    /// must be non-zero. A zero gridSize makes the snapped position divide by zero.
     /// </summary>
     public float gridSize;
     public string mode;
@@ -117,10 +117,9 @@ public class objectSelection : NetworkBehaviour
                 worldPosition = ray.GetPoint(rayDistance);
             }
 
-            // Converts to integer cell indices. For example, with gridSize 2, x = 5.3 gives 2.
-            // Later steps treat these indices as world units.
-            worldPosition.x = Mathf.Floor(worldPosition.x / gridSize);
-            worldPosition.z = Mathf.Floor(worldPosition.z / gridSize);
+            // Snaps to the corner of the cell. For example, with gridSize 2, x = 5.3 gives 4.
+            worldPosition.x = Mathf.Floor(worldPosition.x / gridSize) * gridSize;
+            worldPosition.z = Mathf.Floor(worldPosition.z / gridSize) * gridSize;
 
             // An even-sized piece is centred on a cell border rather than a cell centre. A 2x1
             // piece therefore sits at x + 0.5 so it covers two whole cells.
@@ -159,7 +158,9 @@ public class objectSelection : NetworkBehaviour
 
                 //checks for outside player and acts accordingly
                 //!hasAuthority returns true when I don't have authority over selected entity
-                if (!isServer && !selection.GetComponent<NetworkIdentity>().hasAuthority)
+                //a hit without a NetworkIdentity (ground, UI) is nobody's piece
+                NetworkIdentity hitIdentity = selection.GetComponent<NetworkIdentity>();
+                if (!isServer && (hitIdentity == null || !hitIdentity.hasAuthority))
                 {
                     Debug.Log("Not On Server");
                     //cancels outside editing in Mirror
@@ -167,12 +168,12 @@ public class objectSelection : NetworkBehaviour
                     selectionHold = null;
                     return;
                 }
-                else if (isServer && !selection.GetComponent<NetworkIdentity>().hasAuthority)
+                else if (isServer && hitIdentity != null && !hitIdentity.hasAuthority)
                 {
                     //temporarily reasigns server authority while the player is in possesion of the item
                     tempAuth = selection.GetComponent<ObjectPrefab>().PlayerAuthority;
                     NetworkIdentity netID = selection.GetComponent<NetworkIdentity>();
-                    // Missing ObjectPrefab or NetworkIdentity on the hit object throws here.
+                    // Missing ObjectPrefab on the hit object throws here.
                     player.ClientAuthority(netID, GetComponent<NetworkIdentity>());
                     wasNotAuth = true;
                 }                 
@@ -241,7 +242,8 @@ public class objectSelection : NetworkBehaviour
                 if (wasNotAuth)
                 {
                     //Swaps authorication back onto server
-                    NetworkIdentity netID = selection.GetComponent<NetworkIdentity>();
+                    //on the piece that was hit and borrowed, not the group it moved with
+                    NetworkIdentity netID = hitData.transform.GetComponent<NetworkIdentity>();
                     // Ownership goes back to the owner saved at pickup. If that object is no
                     // longer spawned, the dictionary lookup throws and wasNotAuth stays true.
                     player.ClientAuthority(netID, NetworkIdentity.spawned[tempAuth]);
@@ -298,6 +300,7 @@ public class objectSelection : NetworkBehaviour
 
                     // Raw layer index 3.
                     newArea.layer = 3;
+                    newArea.tag = selection.tag;
 
                     fillArea(newArea);
 
@@ -649,6 +652,8 @@ public class objectSelection : NetworkBehaviour
                 Destroy(selection);
                 selection = null;
                 selectionHold = null;
+                //a borrowed piece that is gone has no owner to go back to
+                wasNotAuth = false;
                 arrow.transform.position = indicator.transform.position;
                 arrow.SetActive(false);
             }

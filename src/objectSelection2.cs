@@ -59,9 +59,9 @@ public class objectSelection2 : MonoBehaviour
             worldPosition = ray.GetPoint(rayDistance);
         }
         
-        // Converts to integer cell indices. With gridSize 2, z = -0.5 floors to -1.
-        worldPosition.x = Mathf.Floor(worldPosition.x / gridSize);
-        worldPosition.z = Mathf.Floor(worldPosition.z / gridSize);
+        // Snaps to the corner of the cell. With gridSize 2, z = -0.5 gives -2.
+        worldPosition.x = Mathf.Floor(worldPosition.x / gridSize) * gridSize;
+        worldPosition.z = Mathf.Floor(worldPosition.z / gridSize) * gridSize;
 
         if(selection != null && dragging)
         {

@@ -62,6 +62,9 @@ namespace Mirror
 
         public static bool active { get; private set; }
 
+        // The host's own client connection; none without a host.
+        public static NetworkConnection localConnection => active ? NetworkClient.connection : null;
+
         public static void Spawn(GameObject obj, NetworkConnection ownerConnection)
         {
             NetworkIdentity identity = obj.GetComponent<NetworkIdentity>();

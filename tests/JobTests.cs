@@ -85,6 +85,17 @@ public class JobTests
     {
         Run(mode, "point 2.2 -3.7");
         Assert.Equal(new Vector3(2, 0, -4), Find("indicator").transform.position);
+        // With 2-unit cells the indicator sits on the cell's world position, not its index.
+        if (mode == "host")
+        {
+            Editor.gridSize = 2;
+        }
+        else
+        {
+            UnityEngine.Object.FindObjectsOfType<objectSelection2>()[0].gridSize = 2;
+        }
+        Play("point 5.3 -0.5");
+        Assert.Equal(new Vector3(4, 0, -2), Find("indicator").transform.position);
     }
 
     [Theory]
@@ -217,6 +228,7 @@ public class JobTests
         Assert.Equal(new Vector3(5.5f, 0, 5.5f), area.position);
         Assert.Equal(new Vector3(10, 1, 10), area.localScale);
         Assert.InRange(area.childCount, 1, 99);
+        Assert.Equal("floor", area.tag);
     }
 
     [Theory]
@@ -279,6 +291,16 @@ public class JobTests
         Assert.Same(owner, knight.connectionToClient);
         Assert.False(knight.hasAuthority);
         Assert.Equal(new Vector3(2, 0, 2), knight.transform.position);
+        // A piece deleted while borrowed leaves nothing to hand back later.
+        Play("press 0; key f; release 0; " + PickFloor);
+        Assert.True(Find("floor").GetComponent<NetworkIdentity>().hasAuthority);
+        // A borrowed tile goes back to its owner, though its group was dragged.
+        Play(Drag(1, 1, 2, 1));
+        NetworkIdentity tile = Tiles(Areas().Single())[0].GetComponent<NetworkIdentity>();
+        tile.GetComponent<ObjectPrefab>().PlayerAuthority = owner.identity.netId;
+        Editor.player.ClientAuthority(tile, owner.identity);
+        Play("point 1.2 1.2; press 0; point 4.2 4.2; release 0");
+        Assert.Same(owner, tile.connectionToClient);
     }
 
     [Fact]
@@ -287,6 +309,11 @@ public class JobTests
         Run("client", PickFloor);
         Assert.Contains("Not On Server", log.ToString());
         Assert.Null(Selection);
+        // Nor is a hit without a network identity, such as the ground.
+        new GameObject("Ground").AddComponent<BoxCollider>().size = new Vector3(100, 0, 100);
+        Play("point 5.2 5.2; press 0; release 0");
+        Assert.Null(Selection);
+        Assert.DoesNotContain("Exception", log.ToString());
         Play("point -5.8 -7.8; press 1; point -3.8 -5.8; release 1; click Knight");
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<ChildManager>());
         Assert.Null(Find("knight(Clone)"));
@@ -315,6 +342,11 @@ public class JobTests
         Assert.Equal(new Vector3(0.5f, 20, 8), rig.position);
         Play("point 0.2 0.2; press 2; point 5.2 0.2; frames 9");
         Assert.Equal(new Vector3(0, 10, 0), rig.eulerAngles);
+        // Pitched down, the rig still turns about its own up axis.
+        rig.eulerAngles = new Vector3(30, 10, 0);
+        Vector3 up = rig.up;
+        Play("frames 5");
+        Assert.Equal(up, rig.up);
     }
 
     [Fact]
