@@ -21,7 +21,7 @@ public class PlayerManager : NetworkBehaviour
         
         GameObject _prefab = spawnManager.getPrefab(prefab.GetComponent<ObjectPrefab>().prefabName);
         Debug.Log(_prefab.transform.position.y);
-        spawnObject = (GameObject)Instantiate(_prefab, position, rotation);
+        spawnObject = Instantiate(_prefab, position, rotation);
         
         buttonMapUI.GridSystem.GetComponent<objectSelection>().selection = spawnObject;
 
@@ -34,7 +34,7 @@ public class PlayerManager : NetworkBehaviour
     public GameObject newArea(string name, float width, float length, Vector3 position)
     {
         GameObject newAreaObject;
-        newAreaObject = (GameObject)Instantiate(newAreaPrefab);
+        newAreaObject = Instantiate(newAreaPrefab);
         newAreaObject.transform.position = position;
         newAreaObject.transform.localScale = new Vector3(width, 1, length);
 

@@ -18,7 +18,7 @@ public class PlayerManager_Test : NetworkBehaviour
     [Command]
     public void CmdSpawnCube()
     {
-        GameObject cubeObject = (GameObject)Instantiate(cubePrefab,
+        GameObject cubeObject = Instantiate(cubePrefab,
             new Vector3(0,0,0),
             Quaternion.identity);
         NetworkServer.Spawn(cubeObject, connectionToClient);
