@@ -33,8 +33,7 @@ public class PlayerManager : NetworkBehaviour
 
     public GameObject newArea(string name, float width, float length, Vector3 position)
     {
-        GameObject newAreaObject;
-        newAreaObject = Instantiate(newAreaPrefab);
+        GameObject newAreaObject = Instantiate(newAreaPrefab);
         newAreaObject.transform.position = position;
         newAreaObject.transform.localScale = new Vector3(width, 1, length);
 

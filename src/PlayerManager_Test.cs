@@ -23,8 +23,7 @@ public class PlayerManager_Test : NetworkBehaviour
             Quaternion.identity);
         NetworkServer.Spawn(cubeObject, connectionToClient);
 
-        NetworkIdentity netID = cubeObject.GetComponent<NetworkIdentity>();
-        CmdClientAuthority(netID);
+        CmdClientAuthority(cubeObject.GetComponent<NetworkIdentity>());
     }
 
     [Command]

@@ -5,8 +5,7 @@ public class SetUI : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        GameObject tempCanvas = GameObject.Find("AssetCanvas");
-        tempCanvas.SetActive(false);
+        GameObject.Find("AssetCanvas").SetActive(false);
     }
 
     // Update is called once per frame

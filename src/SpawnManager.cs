@@ -10,7 +10,7 @@ public class SpawnManager : MonoBehaviour
     {
         foreach (GameObject k in prefabs)
         {
-            string tag = k.gameObject.GetComponent<ObjectPrefab>().prefabName;
+            string tag = k.GetComponent<ObjectPrefab>().prefabName;
             if(!prefabTable.Contains(tag))
             {
                 prefabTable.Add(tag,k);

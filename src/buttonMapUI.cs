@@ -19,8 +19,7 @@ public class buttonMapUI : MonoBehaviour
     
     void Start()
     {
-        Button btn = UserButton.GetComponent<Button>();
-        btn.onClick.AddListener(stateSet);
+        UserButton.onClick.AddListener(stateSet);
     }
     
     private void Update() 
@@ -133,7 +132,7 @@ public class buttonMapUI : MonoBehaviour
                                 break;
             case "grid" :
                                 gridtoggle = !gridtoggle;
-                                grid.transform.gameObject.SetActive(gridtoggle);
+                                grid.SetActive(gridtoggle);
                                 break;
 
             default :

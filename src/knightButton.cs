@@ -13,8 +13,7 @@ public class knightButton : NetworkBehaviour
     {
         if (isServer)
         {
-            NetworkIdentity id = NetworkClient.connection.identity;
-            player = id.GetComponent<PlayerManager>();
+            player = NetworkClient.connection.identity.GetComponent<PlayerManager>();
             player.SpawnPrefab(player.spawnManager.getPrefab("knight"),new Vector3(0f,0f,0f), Quaternion.identity);
         }
     }

@@ -91,12 +91,12 @@ public class objectSelection : NetworkBehaviour
 
             // Relies on the selector prefab layout: child 0 is the indicator, and child 1's first
             // child is the arrow.
-            arrow = temp.transform.GetChild(1).transform.GetChild(0).gameObject;
+            arrow = temp.transform.GetChild(1).GetChild(0).gameObject;
             indicator = temp.transform.GetChild(0).gameObject;
         }
         else
         {
-            arrow = selector.transform.GetChild(1).transform.GetChild(0).gameObject;
+            arrow = selector.transform.GetChild(1).GetChild(0).gameObject;
             indicator = selector.transform.GetChild(0).gameObject;
         }
     }
