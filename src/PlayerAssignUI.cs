@@ -68,8 +68,8 @@ public class PlayerAssignUI : NetworkBehaviour
                         if(menu.activeSelf == false)
                         {
                             Vector3  menuPos = new Vector3(playerOS.selection.transform.position.x + Xbuffer, playerOS.selection.transform.position.y + Ybuffer, playerOS.selection.transform.position.z);
-                            Vector3 menuPos2 = Camera.main.WorldToScreenPoint(menuPos);
-                            Vector3  newPos = new Vector3(menuPos2.x + rectTransform.sizeDelta.x, menuPos2.y, 0);
+                            Vector3 menuScreenPos = Camera.main.WorldToScreenPoint(menuPos);
+                            Vector3  newPos = new Vector3(menuScreenPos.x + rectTransform.sizeDelta.x, menuScreenPos.y, 0);
 
                             menu.transform.position = newPos;
                             saveSelection = playerOS.selection;
@@ -105,8 +105,8 @@ public class PlayerAssignUI : NetworkBehaviour
         if(saveSelection != null)
         {
             Vector3 menuPos = new Vector3(saveSelection.transform.position.x + Xbuffer, saveSelection.transform.position.y + Ybuffer, saveSelection.transform.position.z);
-            Vector3 menuPos2 = Camera.main.WorldToScreenPoint(menuPos);
-            Vector3 newPos = new Vector3(menuPos2.x + rectTransform.sizeDelta.x, menuPos2.y, 0);
+            Vector3 menuScreenPos = Camera.main.WorldToScreenPoint(menuPos);
+            Vector3 newPos = new Vector3(menuScreenPos.x + rectTransform.sizeDelta.x, menuScreenPos.y, 0);
 
             menu.transform.position = newPos;
         }

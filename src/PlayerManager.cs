@@ -51,9 +51,9 @@ public class PlayerManager : NetworkBehaviour
         RpcSetParent(child.GetComponent<NetworkIdentity>().netId,parent.GetComponent<NetworkIdentity>().netId);
     }
     
-    public void ClientAuthority(NetworkIdentity netID, NetworkIdentity conn)
+    public void ClientAuthority(NetworkIdentity moveable, NetworkIdentity owner)
     {
-        CmdClientAuthority(netID, conn);
+        CmdClientAuthority(moveable, owner);
 
     }
 
@@ -64,7 +64,7 @@ public class PlayerManager : NetworkBehaviour
     }
 
     [Command]
-    public void CmdClientAuthority(NetworkIdentity moveable, NetworkIdentity conn)
+    public void CmdClientAuthority(NetworkIdentity moveable, NetworkIdentity owner)
     {
         //only the host hands pieces from one player to another
         if (connectionToClient != NetworkServer.localConnection)
@@ -72,7 +72,7 @@ public class PlayerManager : NetworkBehaviour
             return;
         }
         moveable.RemoveClientAuthority();
-        moveable.AssignClientAuthority(conn.connectionToClient);
+        moveable.AssignClientAuthority(owner.connectionToClient);
     }
 
     [ClientRpc]

@@ -8,12 +8,12 @@ public class SpawnManager : MonoBehaviour
     public List<GameObject> prefabs;
     private void Awake()
     {
-        foreach (GameObject k in prefabs)
+        foreach (GameObject prefab in prefabs)
         {
-            string tag = k.GetComponent<ObjectPrefab>().prefabName;
-            if(!prefabTable.Contains(tag))
+            string prefabName = prefab.GetComponent<ObjectPrefab>().prefabName;
+            if(!prefabTable.Contains(prefabName))
             {
-                prefabTable.Add(tag,k);
+                prefabTable.Add(prefabName,prefab);
                 
             }
         }

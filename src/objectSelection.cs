@@ -87,12 +87,12 @@ public class objectSelection : NetworkBehaviour
     {
         if (isLocalPlayer)
         {
-            GameObject temp = Instantiate(selector, Vector3.zero, Quaternion.identity);
+            GameObject selectorObject = Instantiate(selector, Vector3.zero, Quaternion.identity);
 
             // Relies on the selector prefab layout: child 0 is the indicator, and child 1's first
             // child is the arrow.
-            arrow = temp.transform.GetChild(1).GetChild(0).gameObject;
-            indicator = temp.transform.GetChild(0).gameObject;
+            arrow = selectorObject.transform.GetChild(1).GetChild(0).gameObject;
+            indicator = selectorObject.transform.GetChild(0).gameObject;
         }
         else
         {
@@ -172,9 +172,9 @@ public class objectSelection : NetworkBehaviour
                 {
                     //temporarily reasigns server authority while the player is in possesion of the item
                     tempAuth = selection.GetComponent<ObjectPrefab>().PlayerAuthority;
-                    NetworkIdentity netID = selection.GetComponent<NetworkIdentity>();
+                    NetworkIdentity moveable = selection.GetComponent<NetworkIdentity>();
                     // Missing ObjectPrefab on the hit object throws here.
-                    player.ClientAuthority(netID, GetComponent<NetworkIdentity>());
+                    player.ClientAuthority(moveable, GetComponent<NetworkIdentity>());
                     wasNotAuth = true;
                 }                 
 
@@ -243,10 +243,10 @@ public class objectSelection : NetworkBehaviour
                 {
                     //Swaps authorication back onto server
                     //on the piece that was hit and borrowed, not the group it moved with
-                    NetworkIdentity netID = hitData.transform.GetComponent<NetworkIdentity>();
+                    NetworkIdentity moveable = hitData.transform.GetComponent<NetworkIdentity>();
                     // Ownership goes back to the owner saved at pickup. If that object is no
                     // longer spawned, the dictionary lookup throws and wasNotAuth stays true.
-                    player.ClientAuthority(netID, NetworkIdentity.spawned[tempAuth]);
+                    player.ClientAuthority(moveable, NetworkIdentity.spawned[tempAuth]);
                     Debug.Log("reassinged auth");
                     wasNotAuth = false;
                 }
