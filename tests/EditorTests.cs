@@ -8,8 +8,8 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, through the example's scenes and commands.
-public class JobTests
+// The editor's uses, each through the example's scenes and commands.
+public class EditorTests
 {
     const string PickFloor = "point -5.8 -7.8; press 0; release 0";
 
