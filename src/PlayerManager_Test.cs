@@ -19,7 +19,7 @@ public class PlayerManager_Test : NetworkBehaviour
     public void CmdSpawnCube()
     {
         GameObject cubeObject = Instantiate(cubePrefab,
-            new Vector3(0,0,0),
+            Vector3.zero,
             Quaternion.identity);
         NetworkServer.Spawn(cubeObject, connectionToClient);
 
@@ -37,7 +37,7 @@ public class PlayerManager_Test : NetworkBehaviour
     public void RpcSpawnCube()
     {
         NetworkServer.Spawn(Instantiate(cubePrefab,
-            new Vector3(0,0,0),
+            Vector3.zero,
             Quaternion.identity),connectionToClient);
     }
 

@@ -14,7 +14,7 @@ public class knightButton : NetworkBehaviour
         if (isServer)
         {
             player = NetworkClient.connection.identity.GetComponent<PlayerManager>();
-            player.SpawnPrefab(player.spawnManager.getPrefab("knight"),new Vector3(0f,0f,0f), Quaternion.identity);
+            player.SpawnPrefab(player.spawnManager.getPrefab("knight"),Vector3.zero, Quaternion.identity);
         }
     }
     

@@ -207,7 +207,7 @@ public class objectSelection : NetworkBehaviour
                 // Clicking empty space ends the selection. dragging stays true until mouse-up.
                 selection = null;
                 arrow.transform.position = indicator.transform.position;
-                indicator.transform.eulerAngles = new Vector3(0, 0, 0);
+                indicator.transform.eulerAngles = Vector3.zero;
                 arrow.SetActive(false);
             }
         }
@@ -357,7 +357,7 @@ public class objectSelection : NetworkBehaviour
     {
         if(selection != null)
         {
-            if(selection.transform.eulerAngles == new Vector3(0,0,0) || selection.transform.eulerAngles == new Vector3(0, 180, 0) )
+            if(selection.transform.eulerAngles == Vector3.zero || selection.transform.eulerAngles == new Vector3(0, 180, 0) )
             {
                 indicator.transform.localScale = new Vector3(width, 0.05f, length);
             }
@@ -553,10 +553,10 @@ public class objectSelection : NetworkBehaviour
             }
             else
             {
-                return new Vector3(0, 0, 0);
+                return Vector3.zero;
             }
         }
-        return new Vector3(0, 0, 0);
+        return Vector3.zero;
     }
 
     void borderArea(GameObject newArea)
@@ -718,7 +718,7 @@ public class objectSelection : NetworkBehaviour
                             first.z + (zDir * j)
                             ), selection.transform.rotation);
 
-                            newTile.transform.localScale = new Vector3(1f, 1f, 1f);
+                            newTile.transform.localScale = Vector3.one;
 
                             player.SetParent(newArea, newTile);
                         }

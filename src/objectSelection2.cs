@@ -119,7 +119,7 @@ public class objectSelection2 : MonoBehaviour
             {
                 selection = null;
                 arrow.transform.position = indicator.transform.position;
-                indicator.transform.eulerAngles = new Vector3(0, 0, 0);
+                indicator.transform.eulerAngles = Vector3.zero;
                 arrow.SetActive(false);
             }
         }
@@ -231,7 +231,7 @@ public class objectSelection2 : MonoBehaviour
     {
         if(selection != null)
         {
-            if(selection.transform.eulerAngles == new Vector3(0,0,0) || selection.transform.eulerAngles == new Vector3(0, 180, 0) )
+            if(selection.transform.eulerAngles == Vector3.zero || selection.transform.eulerAngles == new Vector3(0, 180, 0) )
             {
                 indicator.transform.localScale = new Vector3(width, 0.05f, length);
             }
@@ -342,7 +342,7 @@ public class objectSelection2 : MonoBehaviour
 
                     // The tile is scaled to one cell before parenting. The parent's width and
                     // length scale then sets the world size.
-                    newTile.transform.localScale = new Vector3(1f, 1f, 1f);
+                    newTile.transform.localScale = Vector3.one;
 
                     newTile.transform.parent = newArea.transform;
                 }else if (mode == "random" && Random.Range(0, randEndRange) == 0)
@@ -353,7 +353,7 @@ public class objectSelection2 : MonoBehaviour
                     first.z + (zDir * j)
                     ), selection.transform.rotation);
 
-                    newTile.transform.localScale = new Vector3(1f, 1f, 1f);
+                    newTile.transform.localScale = Vector3.one;
 
                     newTile.transform.parent = newArea.transform;
                 }
@@ -386,10 +386,10 @@ public class objectSelection2 : MonoBehaviour
             }
             else
             {
-                return new Vector3(0, 0, 0);
+                return Vector3.zero;
             }
         }
-        return new Vector3(0, 0, 0);
+        return Vector3.zero;
     }
 
     void borderArea(GameObject newArea)
@@ -410,7 +410,7 @@ public class objectSelection2 : MonoBehaviour
                         first.z + (zDir * j)
                         ), selection.transform.rotation);
 
-                    newTile.transform.localScale = new Vector3(1f, 1f, 1f);
+                    newTile.transform.localScale = Vector3.one;
 
                     if(length > 1)
                     {
@@ -430,7 +430,7 @@ public class objectSelection2 : MonoBehaviour
                             first.z + (zDir * j)
                             ), selection.transform.rotation);
 
-                        newTile.transform.localScale = new Vector3(1f, 1f, 1f);
+                        newTile.transform.localScale = Vector3.one;
 
                         newTile.transform.localEulerAngles = orientation(newTile.transform.position.x, 'x', newArea);
 
@@ -442,7 +442,7 @@ public class objectSelection2 : MonoBehaviour
                             first.z + (zDir * j)
                             ), selection.transform.rotation);
 
-                        newTile1.transform.localScale = new Vector3(1f, 1f, 1f);
+                        newTile1.transform.localScale = Vector3.one;
 
                         newTile1.transform.localEulerAngles = orientation(newTile.transform.position.z, 'z', newArea);
 
@@ -456,7 +456,7 @@ public class objectSelection2 : MonoBehaviour
                             first.z + (zDir * j)
                             ), selection.transform.rotation);
 
-                        newTile.transform.localScale = new Vector3(1f, 1f, 1f);
+                        newTile.transform.localScale = Vector3.one;
 
                         newTile.transform.localEulerAngles = orientation(newTile.transform.position.x, 'x', newArea);
 
@@ -470,7 +470,7 @@ public class objectSelection2 : MonoBehaviour
                             first.z + (zDir * j)
                             ), selection.transform.rotation);
 
-                        newTile.transform.localScale = new Vector3(1f, 1f, 1f);
+                        newTile.transform.localScale = Vector3.one;
 
                         newTile.transform.localEulerAngles = orientation(newTile.transform.position.z, 'z', newArea);
 
