@@ -172,9 +172,8 @@ public class objectSelection : NetworkBehaviour
                 {
                     //temporarily reasigns server authority while the player is in possesion of the item
                     tempAuth = selection.GetComponent<ObjectPrefab>().PlayerAuthority;
-                    NetworkIdentity moveable = selection.GetComponent<NetworkIdentity>();
                     // Missing ObjectPrefab on the hit object throws here.
-                    player.ClientAuthority(moveable, GetComponent<NetworkIdentity>());
+                    player.ClientAuthority(hitIdentity, GetComponent<NetworkIdentity>());
                     wasNotAuth = true;
                 }                 
 
